@@ -1,6 +1,7 @@
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
 
 namespace A2A.Tests;
 
@@ -132,5 +133,24 @@ public class JsonSerializationTests
         string task = JsonSerializer.Serialize(Task(), context.AgentTask);
         Assert.Equal(JsonSerializer.Serialize(Task(), metadataOnly), task);
         Assert.Equal(task, JsonSerializer.Serialize(JsonSerializer.Deserialize(task, context.AgentTask)!, context.AgentTask));
+    }
+
+    private sealed class SkillIdConverter : JsonConverter<AgentSkill>
+    {
+        public override AgentSkill Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) => new() { Id = reader.GetString()! };
+
+        public override void Write(Utf8JsonWriter writer, AgentSkill value, JsonSerializerOptions options) => writer.WriteStringValue(value.Id);
+    }
+
+    [Fact]
+    public void ConverterInTheOptions_WinsOverTheContextsMetadata()
+    {
+        JsonSerializerOptions options = new(Options);
+        options.Converters.Add(new SkillIdConverter());
+
+        string json = JsonSerializer.Serialize(Card(), options);
+
+        Assert.Equal("echo", (string?)JsonNode.Parse(json)!["skills"]![0]);
+        Assert.Equal("echo", JsonSerializer.Deserialize<AgentCard>(json, options)!.Skills[0].Id);
     }
 }
