@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
@@ -74,12 +73,9 @@ public static partial class A2AJsonUtilities
         private JsonTypeInfo<AgentTask>? _AgentTask;
         private JsonTypeInfo<AgentTaskStatus>? _AgentTaskStatus;
         private JsonTypeInfo<AgentTransport>? _AgentTransport;
-        private JsonTypeInfo<Dictionary<string, JsonElement>>? _DictionaryStringJsonElement;
         private JsonTypeInfo<Dictionary<string, object>>? _DictionaryStringObject;
         private JsonTypeInfo<GetTaskPushNotificationConfigParams>? _GetTaskPushNotificationConfigParams;
         private JsonTypeInfo<JsonElement>? _JsonElement;
-        private JsonTypeInfo<JsonRpcError>? _JsonRpcError;
-        private JsonTypeInfo<JsonRpcId>? _JsonRpcId;
         private JsonTypeInfo<JsonRpcRequest>? _JsonRpcRequest;
         private JsonTypeInfo<JsonRpcResponse>? _JsonRpcResponse;
         private JsonTypeInfo<List<Artifact>>? _ListArtifact;
@@ -114,11 +110,8 @@ public static partial class A2AJsonUtilities
         public JsonTypeInfo<AgentTask> AgentTask => _AgentTask ??= (JsonTypeInfo<AgentTask>)Options.GetTypeInfo(typeof(AgentTask));
         public JsonTypeInfo<AgentTaskStatus> AgentTaskStatus => _AgentTaskStatus ??= (JsonTypeInfo<AgentTaskStatus>)Options.GetTypeInfo(typeof(AgentTaskStatus));
         public JsonTypeInfo<AgentTransport> AgentTransport => _AgentTransport ??= (JsonTypeInfo<AgentTransport>)Options.GetTypeInfo(typeof(AgentTransport));
-        public JsonTypeInfo<Dictionary<string, JsonElement>> DictionaryStringJsonElement => _DictionaryStringJsonElement ??= (JsonTypeInfo<Dictionary<string, JsonElement>>)Options.GetTypeInfo(typeof(Dictionary<string, JsonElement>));
         public JsonTypeInfo<GetTaskPushNotificationConfigParams> GetTaskPushNotificationConfigParams => _GetTaskPushNotificationConfigParams ??= (JsonTypeInfo<GetTaskPushNotificationConfigParams>)Options.GetTypeInfo(typeof(GetTaskPushNotificationConfigParams));
         public JsonTypeInfo<JsonElement> JsonElement => _JsonElement ??= (JsonTypeInfo<JsonElement>)Options.GetTypeInfo(typeof(JsonElement));
-        public JsonTypeInfo<JsonRpcError> JsonRpcError => _JsonRpcError ??= (JsonTypeInfo<JsonRpcError>)Options.GetTypeInfo(typeof(JsonRpcError));
-        public JsonTypeInfo<JsonRpcId> JsonRpcId => _JsonRpcId ??= (JsonTypeInfo<JsonRpcId>)Options.GetTypeInfo(typeof(JsonRpcId));
         public JsonTypeInfo<JsonRpcRequest> JsonRpcRequest => _JsonRpcRequest ??= (JsonTypeInfo<JsonRpcRequest>)Options.GetTypeInfo(typeof(JsonRpcRequest));
         public JsonTypeInfo<JsonRpcResponse> JsonRpcResponse => _JsonRpcResponse ??= (JsonTypeInfo<JsonRpcResponse>)Options.GetTypeInfo(typeof(JsonRpcResponse));
         public JsonTypeInfo<List<Artifact>> ListArtifact => _ListArtifact ??= (JsonTypeInfo<List<Artifact>>)Options.GetTypeInfo(typeof(List<Artifact>));
@@ -234,8 +227,7 @@ public static partial class A2AJsonUtilities
                 {
                     if (converter is JsonConverterFactory factory)
                     {
-                        converter = factory.CreateConverter(typeof(TJsonMetadataType), options)
-                            ?? throw new InvalidOperationException($"The converter factory '{factory.GetType()}' returned no converter for '{typeof(TJsonMetadataType)}'.");
+                        converter = factory.CreateConverter(typeof(TJsonMetadataType), options)!;
                     }
 
                     jsonTypeInfo = JsonMetadataServices.CreateValueInfo<TJsonMetadataType>(options, converter);

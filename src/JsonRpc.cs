@@ -98,9 +98,6 @@ public readonly struct JsonRpcId
     /// <summary>The id, when it is a number.</summary>
     public long? AsNumber { get; }
 
-    /// <inheritdoc />
-    public override string ToString() => AsString ?? AsNumber?.ToString() ?? string.Empty;
-
     private sealed class Converter : JsonConverter<JsonRpcId>
     {
         public override JsonRpcId Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) => reader.TokenType switch

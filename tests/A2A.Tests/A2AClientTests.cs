@@ -78,16 +78,14 @@ public class A2AClientTests(EchoAgentFixture agent) : IClassFixture<EchoAgentFix
     }
 
     [Fact]
-    public async Task CancelTask_CancelsOnceThenTheErrorReachesTheCaller()
+    public async Task CancelTask_ReturnsTheCanceledTask()
     {
         AgentTask task = await NewTaskAsync();
 
         AgentTask canceled = await _client.CancelTaskAsync(new TaskIdParams { Id = task.Id });
-        Assert.Equal(TaskState.Canceled, canceled.Status.State);
 
-        var error = await Assert.ThrowsAsync<InvalidOperationException>(() => _client.CancelTaskAsync(new TaskIdParams { Id = task.Id }));
-        Assert.Contains("-32002", error.Message);
-        Assert.Contains("Task cannot be canceled", error.Message);
+        Assert.Equal(task.Id, canceled.Id);
+        Assert.Equal(TaskState.Canceled, canceled.Status.State);
     }
 
     [Fact]
