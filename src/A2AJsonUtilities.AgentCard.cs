@@ -149,8 +149,7 @@ public static partial class A2AJsonUtilities
             {
                 // A bool cannot be null, so this flag is always emitted; a false value still
                 // appears as "supportsAuthenticatedExtendedCard": false.
-                bool __value_supportsAuthenticatedExtendedCard = value.SupportsAuthenticatedExtendedCard;
-                writer.WriteBoolean(PropName_supportsAuthenticatedExtendedCard, __value_supportsAuthenticatedExtendedCard);
+                writer.WriteBoolean(PropName_supportsAuthenticatedExtendedCard, value.SupportsAuthenticatedExtendedCard);
             }
 
             {
@@ -165,12 +164,11 @@ public static partial class A2AJsonUtilities
             {
                 // PreferredTransport is a value type, so it is always written, even when it holds
                 // the default value.
-                global::A2A.AgentTransport __value_preferredTransport = value.PreferredTransport;
                 writer.WritePropertyName(PropName_preferredTransport);
                 // The transport goes through the context's AgentTransport type info rather than a
                 // direct string write, so whatever converter is registered for that enum decides
                 // its JSON form.
-                global::System.Text.Json.JsonSerializer.Serialize(writer, __value_preferredTransport, AgentTransport);
+                global::System.Text.Json.JsonSerializer.Serialize(writer, value.PreferredTransport, AgentTransport);
             }
 
             {
@@ -495,8 +493,7 @@ public static partial class A2AJsonUtilities
             }
 
             {
-                bool __value_required = value.Required;
-                writer.WriteBoolean(PropName_required, __value_required);
+                writer.WriteBoolean(PropName_required, value.Required);
             }
 
             {
@@ -610,9 +607,8 @@ public static partial class A2AJsonUtilities
             writer.WriteStartObject();
 
             {
-                global::A2A.AgentTransport __value_transport = value.Transport;
                 writer.WritePropertyName(PropName_transport);
-                global::System.Text.Json.JsonSerializer.Serialize(writer, __value_transport, AgentTransport);
+                global::System.Text.Json.JsonSerializer.Serialize(writer, value.Transport, AgentTransport);
             }
 
             {
